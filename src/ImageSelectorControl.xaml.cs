@@ -208,9 +208,13 @@ namespace Painter
         private void OnImageSourceChanged(EventArgs eventArgs)
         {
             Init();
+            // The pictures of an earlier source leave the canvas and the slots first.
+            this.rootLayout.Children.Clear();
+            Array.Clear(this.images, 0, this.images.Length);
+            currentIndex = -1;
             // Places at most the first three images into slots 2, 3 and 4, so index 0 starts in
             // the centre and nothing sits to its left. With an empty source the loop never runs
-            // and currentIndex stays at its previous value.
+            // and currentIndex stays at -1.
             for (int i = 0; i < (this.ImageSource.Count > 3 ? 3 : this.ImageSource.Count); i++)
             {
                 PrepareImage(i, i + 2);
