@@ -14,7 +14,7 @@ namespace Painter
         /// <summary>
         /// Имена (пути) файлов изображений
         /// </summary>
-        private List<string> files;
+        private List<string> files = new List<string>();
 
         /// <summary>
         /// Количество файлов в коллекции
@@ -58,7 +58,7 @@ namespace Painter
                 BitmapImage temp = new BitmapImage();
                 temp.BeginInit();///Начать инициализацию битмапа
                 // UriKind.Absolute relies on the paths returned by Directory.GetFiles being
-                // rooted, which holds when Path itself is absolute; a relative Path throws here.
+                // rooted, which holds because OnPathChanged scans the full path of Path.
                 temp.UriSource = new Uri(files[index], UriKind.Absolute);///Указываем источник, с которого будет браться битмап
                 temp.EndInit();///Завершить инициализацию
                 image.Stretch = Stretch.Uniform;///Растянуть изображение с сохранением пропорций
@@ -76,9 +76,9 @@ namespace Painter
             if (Directory.Exists(path))///Если указанная директория существует
             {
                 // Recursive search with the "*.jpg" pattern; the ordering is ordinal-by-default
-                // string order on the full path, so pictures group by subfolder first. Count
-                // throws until Path has been set once, because files stays null until then.
-                files = Directory.GetFiles(path, "*.jpg", SearchOption.AllDirectories)///Получить полных путей файлов во всех дочерних папках 
+                // string order on the full path, so pictures group by subfolder first. A relative
+                // Path is made full first, so the indexer gets rooted paths.
+                files = Directory.GetFiles(System.IO.Path.GetFullPath(path), "*.jpg", SearchOption.AllDirectories)///Получить полных путей файлов во всех дочерних папках 
                                  .Cast<string>()///Преобразовать полученный массив в элементы с типом string
                                  .OrderBy(file => file)///Отсортировать
                                  .ToList();///Вернуть список
