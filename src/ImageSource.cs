@@ -79,7 +79,6 @@ namespace Painter
                 // string order on the full path, so pictures group by subfolder first. A relative
                 // Path is made full first, so the indexer gets rooted paths.
                 files = Directory.GetFiles(System.IO.Path.GetFullPath(path), "*.jpg", SearchOption.AllDirectories)///Получить полных путей файлов во всех дочерних папках 
-                                 .Cast<string>()///Преобразовать полученный массив в элементы с типом string
                                  .OrderBy(file => file)///Отсортировать
                                  .ToList();///Вернуть список
             }
