@@ -25,9 +25,8 @@ namespace Painter
         {
             string[] args = Environment.GetCommandLineArgs();
             ImageSource source = new ImageSource();
-            // The indexer builds an absolute Uri from the scanned paths, so the folder is made absolute.
             source.Path = args.Length > 1
-                ? System.IO.Path.GetFullPath(args[1])
+                ? args[1]
                 : Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             this.imageSelector.ImageSource = source;
         }
